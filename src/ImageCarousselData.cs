@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.Serialization;
+using UnityEngine.UI;
+
+/// <summary>
+/// List of images for a carousel, referenced from CameraTargetAnchorData.
+/// </summary>
+[CreateAssetMenu(fileName = "ImageCarousselData", menuName = "Ralletro/ImageCarousselData", order = 1)]
+public class ImageCarousselData : ScriptableObject
+{
+    public ImageData[] images;
+}
