@@ -1,5 +1,4 @@
 using DG.Tweening;
-using TW.Utility.DesignPattern;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
