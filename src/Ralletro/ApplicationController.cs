@@ -75,7 +75,7 @@ namespace Ralletro
             // This is for the target framerate of the application
             var installationFramerate = s.applicationTargetFrameRate;
             Debug.Log("[ApplicationController] Targeting " + (installationFramerate > 0 ? "custom framerate: " + installationFramerate : "default framerate"));
-            Application.targetFrameRate = 60;
+            Application.targetFrameRate = installationFramerate > 0 ? installationFramerate : 60;
 
             CurrentMode = ApplicationMode.Init;
             // Both timers hold absolute deadlines on the Time.time clock, not remaining durations.
@@ -196,7 +196,8 @@ namespace Ralletro
                     if (!_completedBoard.Contains(data))
                         _completedBoard.Add(data);
                     
-                    _sceneService.ChangeScene(data.scene, null);
+                    _loadingController.OpenLoadingScreen(_bundleService.LoadingLabel());
+                    _bundleService.RequestSceneAsset(data.sceneIndex, data.scene);
                     _headerController.SetHeaderBoardTextColor(Color.white);
                     _headerController.SetHeaderBoardText(data.name);
                 }

@@ -42,7 +42,7 @@ namespace Ralletro
         private int requestedScene = 0;
         private string requestedSceneName = "";
 
-        public override void Initialize() { }
+        public override void Initialize() { LoadNextBundle(); }
 
         public string LoadingLabel()
         {
