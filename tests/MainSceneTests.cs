@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ralletro;
 using UnityEngine;
 using Xunit;
@@ -26,6 +27,8 @@ public class MainSceneTests
         Assert.Equal("2", pins.GetChild(1).GetComponent<PinView>().TextButton.text);
         Assert.Equal(ApplicationController.ApplicationMode.Init, context.ApplicationController.CurrentMode);
         Assert.True(Get<bool>(Get<CampaignTable>(campaigns, "_campaignTable"), "_outlineEnabled"));
+        Host.Run(0.1f);
+        Assert.NotEmpty(Get<Dictionary<string, AssetBundle>>(context.AssetBundleService, "_bundleLoaded"));
         Assert.Empty(Host.Errors);
     }
 }
