@@ -99,7 +99,10 @@ namespace DG.Tweening
                 if (position < item.at || killed)
                     break;
                 if (item.tween != null)
-                    item.tween.Goto(position - item.at);
+                {
+                    if (!item.tween.completed)
+                        item.tween.Goto(position - item.at);
+                }
                 else if (++callbacks > _callbacksFired)
                 {
                     _callbacksFired = callbacks;
