@@ -181,6 +181,7 @@ public class PropTests
     private static (HumanoidWalkingAI, Waypoint[], Animator) Walker(bool random, Vector2 wait)
     {
         Host.Reset();
+        UnityEngine.Random.InitState(7);
         var ai = Host.Build<HumanoidWalkingAI>("Walker");
         var points = new Waypoint[3];
         for (int i = 0; i < 3; i++)
