@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         [SerializeField] private float m_FieldOfView = 60f;
 
-        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main
         {
@@ -37,8 +35,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform => collider.transform;
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -62,11 +58,10 @@ namespace UnityEngine
                     float r2 = s.radius * s.radius;
                     if (d2 > r2)
                         continue;
-                    float half = (float)Math.Sqrt(r2 - d2);
-                    float distance = along - half >= 0 ? along - half : along + half;
-                    if (distance < 0)
+                    // Behind the ray's origin when even the far crossing is.
+                    if (along + (float)Math.Sqrt(r2 - d2) < 0)
                         continue;
-                    hits.Add(new RaycastHit { collider = s, point = ray.origin + ray.direction * distance, distance = distance });
+                    hits.Add(new RaycastHit { collider = s });
                 }
             }
             return hits.ToArray();

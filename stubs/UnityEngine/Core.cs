@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, Space, Return, Escape, LeftShift, RightShift, A, D, S, W
+        Space, LeftShift
     }
 
     public static class Input
@@ -62,7 +62,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }
 

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -34,8 +34,6 @@ namespace UnityEngine.Networking
 
         /// <summary>An error when the file the URL names is missing.</summary>
         public Result result => !isDone ? Result.InProgress : File.Exists(path) ? Result.Success : Result.ConnectionError;
-
-        public void Dispose() { }
     }
 
     public static class UnityWebRequestAssetBundle

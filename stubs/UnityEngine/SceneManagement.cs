@@ -11,7 +11,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(string name) { _name = name; }
 
         public string name => _name;
-        public bool IsValid() => _name != null;
         public bool isLoaded => _name != null && SceneManager.loaded.Contains(_name);
     }
 
