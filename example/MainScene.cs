@@ -23,6 +23,7 @@ public static class MainScene
         var menuScene = new GameObject("MenuScene");
         var camera = new GameObject("Main Camera") { tag = "MainCamera" };
         camera.AddComponent<Camera>();
+        camera.transform.SetParent(menuScene.transform, false);
         camera.transform.position = new Vector3(0, 2, -6);
         var cabinCamera = new GameObject("CabinCamera").AddComponent<Animator>();
         cabinCamera.transform.SetParent(camera.transform, false);
@@ -73,6 +74,7 @@ public static class MainScene
         var header = context.HeaderView;
         Host.Set(header, "_MenuScene", menuScene);
         Host.Set(header, "_eyePinMainMenu", eyePin);
+        Host.Get<GameObject>(header, "_creditsPanel").SetActive(false);
         // Inspector wiring of the fullscreen button.
         Host.Get<Button>(header, "_fullscreenButton").onClick.AddListener(campaigns.ChangeScreenMode);
 

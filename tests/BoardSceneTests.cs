@@ -76,11 +76,12 @@ public class BoardSceneTests
     {
         var context = StartMainScene();
         Host.Click(Get<CampaignTable>(context.CampaignsView, "_campaignTable").gameObject);
-        Host.Click(Get<Transform>(context.CampaignsView, "_buttonListRoot").GetChild(1).gameObject);
+        // The Atlantique campaign: chapters 1 and 2 are board scenes 4 and 5.
+        Host.Click(Get<Transform>(context.CampaignsView, "_buttonListRoot").GetChild(2).gameObject);
         var pins = Get<Transform>(context.BoardsView, "_boardPinRoot");
         var a = Make<ClickableObjectEvent>();
         var b = Make<ClickableObjectEvent>();
-        Make<BoardProgressionController>("_completables", new Completable[] { a, b }, "_sceneIndex", 1);
+        Make<BoardProgressionController>("_completables", new Completable[] { a, b }, "_sceneIndex", 4);
         var header = Get<Text>(context.HeaderView, "_boardNameText");
         var pin1 = pins.GetChild(0).GetComponent<BoardPinButton>();
 
@@ -93,8 +94,12 @@ public class BoardSceneTests
         Assert.Equal(Green, Get<Text>(pin1, "_chapterNumberText").color);
         Assert.Equal(Green, Get<Image>(pin1, "_backgroundColorImage").color);
 
-        Make<BoardProgressionAutoController>("_sceneIndex", 2);
-        Assert.Equal(Green, Get<Image>(pins.GetChild(1).GetComponent<BoardPinButton>(), "_backgroundColorImage").color);
+        Make<BoardProgressionAutoController>("_sceneIndex", 5);
+        var pin2 = pins.GetChild(1).GetComponent<BoardPinButton>();
+        Assert.Equal(Green, Get<Image>(pin2, "_backgroundColorImage").color);
+        while (!context.AssetBundleService.IsSceneLoad(2))
+            Host.Frame();
+        Assert.False(pin2.SelectButton.interactable); // it waits for board5
         Assert.Empty(Host.Errors);
     }
 

@@ -45,6 +45,7 @@ public class LoadingTests
         Assert.Equal(1, transition.color.a, 2);
         Assert.False(Get<GameObject>(scenes, "_menuScene").activeSelf);
         Assert.False(Get<GameObject>(scenes, "_menuEventSystem").activeSelf);
+        Assert.Null(Camera.main); // the menu camera is hidden with the menu
         Host.Run(3);
         Assert.Equal("Board1", SceneManager.GetActiveScene().name);
         Assert.Equal(0, transition.color.a, 2);
@@ -111,12 +112,15 @@ public class LoadingTests
     [Fact]
     public void BoardChosenBeforeItsBundleWaitsBehindTheLoadingScreen()
     {
-        var context = StartAtChapters();
+        var context = StartAtChapters(c =>
+            Host.Set(c.AssetBundleService, "_bundleLoadingOrder", new[] { "common", "board1", "common_texture", "common_mat" }));
         Host.Click(Chapter(context, 1).SelectButton.gameObject);
         Assert.True(context.LoadingView.IsOpen);
         Assert.Equal("Chargement de la cargaison de la Ralletro...", Text(context.LoadingView, "_titleText"));
         FrameUntil(() => context.AssetBundleService.IsSceneLoad(1));
-        Assert.False(context.LoadingView.IsOpen);
+        Assert.True(context.LoadingView.IsOpen); // common_texture and common_mat are still missing
+        FrameUntil(() => !context.LoadingView.IsOpen);
+        Assert.Equal(4, Get<Dictionary<string, AssetBundle>>(context.AssetBundleService, "_bundleLoaded").Count);
         Host.Run(2);
         Assert.Equal("Board1", SceneManager.GetActiveScene().name);
     }

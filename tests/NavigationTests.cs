@@ -15,6 +15,7 @@ public class NavigationTests
     {
         var c = StartMainScene();
         var h = c.HeaderView;
+        Assert.False(Active(h, "_creditsPanel"));
         Click(h, "_skipIntroButton");
         Assert.False(Active(h, "_introductionPanel"));
         Assert.True(Active(h, "_creditsPanel"));

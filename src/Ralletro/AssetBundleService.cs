@@ -119,9 +119,9 @@ namespace Ralletro
                 // yet loaded.
                 _bundleLoaded.Add(bundleName, bundle);
 
-                // The pending scene fires once its chapter bundle exists, and is then cleared so
-                // it fires only once.
-                if (requestedScene != 0 && _bundleLoaded.ContainsKey("board" + requestedScene))
+                // The pending scene fires once the required bundles and its chapter bundle all
+                // exist, and is then cleared so it fires only once.
+                if (requestedScene != 0 && HasDefaultBundleRequirement() && _bundleLoaded.ContainsKey("board" + requestedScene))
                 {
                     onSceneReady?.Invoke(requestedSceneName);
                     requestedScene = 0;

@@ -28,7 +28,7 @@ namespace Ralletro
         public Button SelectButton => _selectButton;
         public Text PinLabelText => _pinLabelText;
 
-        public void Init(int boardIndex, string boardName, string boardDate, ApplicationController appController, AssetBundleService abService = null)
+        public void Init(int boardIndex, int sceneIndex, string boardName, string boardDate, ApplicationController appController, AssetBundleService abService = null)
         {
             // "D2" pads the number to two digits, so 3 becomes "03" and 12 stays "12".
             _chapterNumberText.text = boardIndex.ToString("D2");
@@ -45,7 +45,7 @@ namespace Ralletro
 
             appController.onBoardCompleted += (boardCompletedIndex) =>
             {
-                if (boardIndex == boardCompletedIndex)
+                if (sceneIndex == boardCompletedIndex)
                 {
                     Color completionColor = Settings.COMPLETION_COLOR;
 
@@ -67,10 +67,10 @@ namespace Ralletro
                 };
                 abService.onUpdateLoadingStatus += () =>
                 {
-                    EnableButton(abService.IsSceneLoad(boardIndex));
+                    EnableButton(abService.IsSceneLoad(sceneIndex));
                     // For example, with board1 and board2 loaded and board3 not, chapter 3 shows
                     // the bar and chapters 4 onward stay hidden.
-                    if (abService.IsSceneLoad(boardIndex-1) && !abService.IsSceneLoad(boardIndex))
+                    if (abService.IsSceneLoad(sceneIndex-1) && !abService.IsSceneLoad(sceneIndex))
                     {
                         _loadingBar.gameObject.SetActive(true);
                     }
@@ -81,8 +81,8 @@ namespace Ralletro
                 };
                 // The status event only fires on later loads, so the current state is applied once
                 // here.
-                EnableButton(abService.IsSceneLoad(boardIndex));
-                if (abService.IsSceneLoad(boardIndex-1) && !abService.IsSceneLoad(boardIndex))
+                EnableButton(abService.IsSceneLoad(sceneIndex));
+                if (abService.IsSceneLoad(sceneIndex-1) && !abService.IsSceneLoad(sceneIndex))
                 {
                     _loadingBar.gameObject.SetActive(true);
                 }

@@ -40,7 +40,7 @@ namespace Ralletro
                 var boardData = data.boards[i];
                 var boardPin = Instantiate(_boardPrefab, _boardPinRoot).GetComponent<BoardPinButton>();
                 // Pins are numbered from 1, following the order of data.boards.
-                boardPin.Init(i + 1, boardData.name, boardData.date, _appController, _assetBundleServices);
+                boardPin.Init(i + 1, boardData.sceneIndex, boardData.name, boardData.date, _appController, _assetBundleServices);
                 // boardData is declared inside the loop, so each listener selects its own board.
                 boardPin.SelectButton.onClick.AddListener(() =>
                 {
