@@ -2,7 +2,7 @@ using UnityEngine;
 
     public class LookAt:MonoBehaviour
     {
-        private Transform _target;
+        [SerializeField] private Transform _target;
 
         public Transform Target
         {

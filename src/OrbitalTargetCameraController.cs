@@ -76,6 +76,8 @@ public class OrbitalTargetCameraController:MonoBehaviour
 			}
 
 			RaycastHit[] hits = Physics.RaycastAll(Camera.main.ScreenPointToRay(Input.mousePosition)); 
+			// Nearest first, so the target in front wins.
+			System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 			foreach (var hit in hits)
 			{
 				// Hits on the current anchor are skipped, so clicking it again does nothing.
@@ -108,7 +110,8 @@ public class OrbitalTargetCameraController:MonoBehaviour
 							{
 								transform.LookAt(_target.objectFocus.transform.position);
 								_xRotation = transform.eulerAngles.y;
-								_yRotation = transform.eulerAngles.x;
+								// Signed pitch: looking up reads as negative, not as about 325.
+								_yRotation = transform.eulerAngles.x > 180 ? transform.eulerAngles.x - 360 : transform.eulerAngles.x;
 							}
 							_changeTarget = false;
 						});

@@ -65,6 +65,7 @@ public class BoardSceneTests
     {
         var context = StartMainScene();
         Make<TargetInteractor>();
+        Anchor(new Vector3(0, 2, 5), null); // behind it on the same line, and listed first by RaycastAll
         var anchor = Anchor(new Vector3(0, 2, 0), data);
         Host.Frame();
         Click();
@@ -139,8 +140,9 @@ public class BoardSceneTests
         var context = StartMainScene();
         Camera.main.enabled = false; // the board camera takes over
         var first = Anchor(Vector3.zero, Data("None"));
+        Anchor(new Vector3(0, 0, 20), Data("None")); // beyond second on the click line, listed before it
         var second = Anchor(new Vector3(0, 0, 10), Data("None"));
-        second.objectFocus.localPosition = new Vector3(0, -5, 5);
+        second.objectFocus.localPosition = new Vector3(0, 5, 5);
         var orbital = Make<OrbitalTargetCameraController>("_target", first);
         orbital.tag = "MainCamera";
         orbital.gameObject.AddComponent<Camera>();
@@ -163,9 +165,9 @@ public class BoardSceneTests
         Assert.False(Active(view, "_closeButton"));
         Host.Run(0.4f);
         Assert.InRange(orbital.transform.position.z, 2, 4.9f);
-        Host.Run(0.1f);
-        // From (0, 0, 5) it looks down at the focus (0, -5, 15).
-        Assert.Equal(26.6, orbital.transform.eulerAngles.x, 1);
+        Host.Run(0.2f);
+        // From (0, 0, 5) it looks up at the focus (0, 5, 15), and orbiting resumes there.
+        Assert.Equal(360 - 26.6, orbital.transform.eulerAngles.x, 1);
 
         // Clicking the current anchor does nothing.
         Get<Scrollbar>(view, "_scrollbar").value = 0.2f;

@@ -113,7 +113,7 @@ public class ImmersiveTests
     {
         var seq = Seq();
         var d = Ev<TriggerZoneDiscours>(seq);
-        Host.Set(d, "_speetch", "Un deux trois. Quatre cinq. Six");
+        Host.Set(d, "_speetch", "Un deux trois. Quatre cinq. Six.");
         Host.Set(d, "_wordPerMinute", 90);
         Play(seq, d);
         var p = Player();
@@ -136,10 +136,13 @@ public class ImmersiveTests
         Assert.False(talk.GetBool("Talking"));
         d.SendMessage("OnTriggerEnter", p);
         Assert.Equal(" Quatre cinq.", Shown());
-        Stay(d, p, 2.1f);
+        // 2 words: 1.33 s
+        Stay(d, p, 1.2f);
+        Assert.Equal(" Quatre cinq.", Shown());
+        Stay(d, p, 0.2f);
         Assert.Equal(" Six.", Shown());
-        Stay(d, p, 1.4f);
-        Assert.Null(Shown());
+        Stay(d, p, 0.7f);
+        Assert.Null(Shown()); // no "." sentence after the last period
         Assert.False(talk.GetBool("Talking"));
     }
 

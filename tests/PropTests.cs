@@ -42,8 +42,9 @@ public class PropTests
         upright.rotateOnX = false;
         Activate(upright);
         var look = Host.Build<LookAt>("Look");
-        look.Target = new GameObject("Target").transform;
-        look.Target.position = new Vector3(0, 2, 2);
+        var target = new GameObject("Target").transform;
+        target.position = new Vector3(0, 2, 2);
+        Host.Set(look, "_target", target); // as the scene file sets it
         Activate(look).transform.position = new Vector3(1, 0, 0);
         var copy = Activate(Host.Build<LookAtCamera>("Copy"));
         Host.Frame();

@@ -22,9 +22,9 @@ namespace Ralletro
                 Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
                 RaycastHit[] hits;
-                // RaycastAll does not sort hits by distance, so the first tagged hit found may not
-                // be the nearest.
+                // RaycastAll does not sort hits by distance, so they are sorted nearest first.
                 hits = Physics.RaycastAll(ray);
+                System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
 
                 for (int i = 0; i < hits.Length; i++)
                 {

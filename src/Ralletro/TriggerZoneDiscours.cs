@@ -28,9 +28,8 @@ namespace Ralletro
 
         private void Awake()
         {
-            // Splitting on '.' leaves an empty last piece when the text ends with a period. "A.
-            // B." gives ["A", " B", ""], and the empty piece is shown as ".".
-            _splitSpeetch = _speetch.Split('.');
+            // Empty pieces are dropped: "A. B." gives ["A", " B"], with no "." sentence at the end.
+            _splitSpeetch = _speetch.Split('.', StringSplitOptions.RemoveEmptyEntries);
             _textDisplay.text = "";
             _textPanel.SetActive(false);
         }
@@ -107,8 +106,8 @@ namespace Ralletro
         private float TimeToReadSentence(string sentence)
         {
             // Seconds = words / (wpm / 60). For example, 10 words at 200 wpm gives 10 / 3.33 = 3
-            // s. Split() also counts empty entries produced by leading spaces.
-            return sentence.Split().Length / (_wordPerMinute / 60f);
+            // s. Only words count, not the empty entry before a leading space.
+            return sentence.Split((char[])null, StringSplitOptions.RemoveEmptyEntries).Length / (_wordPerMinute / 60f);
         }
     }
 }

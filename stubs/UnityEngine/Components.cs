@@ -34,12 +34,14 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
+        /// <summary>From the ray's origin to where it enters the collider.</summary>
+        public float distance { get; internal set; }
         public Transform transform => collider.transform;
     }
 
     public static class Physics
     {
-        /// <summary>Every enabled, active sphere collider that the ray crosses, in no particular order.</summary>
+        /// <summary>Every enabled, active sphere collider that the ray crosses, in no particular order (here, creation order).</summary>
         public static RaycastHit[] RaycastAll(Ray ray)
         {
             var hits = new List<RaycastHit>();
@@ -59,9 +61,10 @@ namespace UnityEngine
                     if (d2 > r2)
                         continue;
                     // Behind the ray's origin when even the far crossing is.
-                    if (along + (float)Math.Sqrt(r2 - d2) < 0)
+                    float half = (float)Math.Sqrt(r2 - d2);
+                    if (along + half < 0)
                         continue;
-                    hits.Add(new RaycastHit { collider = s });
+                    hits.Add(new RaycastHit { collider = s, distance = Math.Max(0, along - half) });
                 }
             }
             return hits.ToArray();

@@ -145,13 +145,12 @@ namespace UnityEngine
             return child;
         }
 
-        /// <summary>Sets a serialized private field, as the scene file does.</summary>
+        /// <summary>Sets a serialized private field, as the scene file does; a scene file holds no other field.</summary>
         public static void Set(object target, string field, object value)
         {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            foreach (var f in SerializedFields(target.GetType()))
             {
-                var f = t.GetField(field, Members);
-                if (f != null)
+                if (f.Name == field)
                 {
                     // A scene file stores an enum as its number or name.
                     if (f.FieldType.IsEnum && value != null && !(value is Enum))

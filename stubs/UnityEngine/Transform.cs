@@ -66,7 +66,12 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle));
 
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+        /// <summary>With no target it does nothing.</summary>
+        public void LookAt(Transform target)
+        {
+            if (target != null)
+                LookAt(target.position, Vector3.up);
+        }
 
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
