@@ -59,8 +59,8 @@ namespace Ralletro
             if (abService && boardIndex != 1)
             {
                 // Every bundle download reports to this event. The bar is only visible on the
-                // chapter right after the last loaded one, so that is the only place the value
-                // shows.
+                // chapter whose board scene comes right after the last loaded one, so that is the
+                // only place the value shows.
                 abService.downloadProgress += (float progress) =>
                 {
                     _loadingBar.value = progress;
