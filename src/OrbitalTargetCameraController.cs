@@ -90,9 +90,9 @@ public class OrbitalTargetCameraController:MonoBehaviour
 					newTarget.DisplayIcon(false);
 					newTarget.Complete();
 					
-					// Keeps the camera's offset from the old anchor and applies it to the new
-					// anchor's offset point.
-					Vector3 targetPosition = transform.position - _target.transform.position +
+					// Keeps the camera's offset from the old anchor's offset point and applies it
+					// to the new anchor's offset point.
+					Vector3 targetPosition = transform.position - _target.GetTragetAnchorOffsetPosition() +
 					                      newTarget.GetTragetAnchorOffsetPosition();
 					
 					_target = newTarget;

@@ -155,6 +155,8 @@ public class BoardSceneTests
     {
         var (context, orbital, first, second) = Orbital();
         var view = context.TechnicalBoardView;
+        Get<Transform>(first, "_targetAnchorOffset").localPosition = Vector3.up; // camera at (0, 1, -5)
+        Host.Frame();
         Assert.False(Get<SpriteRenderer>(first, "_billboardRenderer").enabled);
 
         Click();
@@ -166,7 +168,8 @@ public class BoardSceneTests
         Host.Run(0.4f);
         Assert.InRange(orbital.transform.position.z, 2, 4.9f);
         Host.Run(0.2f);
-        // From (0, 0, 5) it looks up at the focus (0, 5, 15), and orbiting resumes there.
+        // Keeping its offset from the offset points, from (0, 0, 5) it looks up at the focus
+        // (0, 5, 15), and orbiting resumes there.
         Assert.Equal(360 - 26.6, orbital.transform.eulerAngles.x, 1);
 
         // Clicking the current anchor does nothing.

@@ -69,7 +69,8 @@ public class PropTests
         Host.Frame(0);
         var after = DateTime.Now;
         Assert.Contains(new[] { before, after }, t =>
-            Deg(Y("_seconds"), t.Second * 6) && Deg(Y("_minutes"), t.Minute * 6) && Deg(Y("_hours"), t.Hour * 30));
+            Deg(Y("_seconds"), t.Second * 6) && Deg(Y("_minutes"), (t.Minute + t.Second / 60f) * 6)
+            && Deg(Y("_hours"), (t.Hour + t.Minute / 60f) * 30));
 
         float s = Y("_seconds"), m = Y("_minutes"), h = Y("_hours");
         Host.Frame(5);

@@ -77,12 +77,13 @@ namespace Ralletro
         {
             // Only the file name is kept, for the log lines.
             string bundleName = bundleUrl.Split("/").Last();
-            UnityWebRequest www;
+            UnityWebRequest www = null;
             // The whole request is repeated until it succeeds. Progress restarts from zero on each
             // attempt and is reported every frame.
             do
             {
                 print("[" + bundleName + "] downloading asset bundle " + bundleUrl);
+                www?.Dispose();
                 www = UnityWebRequestAssetBundle.GetAssetBundle(bundleUrl);
                 www.SendWebRequest();
                 while (!www.isDone) {
@@ -91,6 +92,7 @@ namespace Ralletro
                 }
             } while (www.result != UnityWebRequest.Result.Success);
             onDownloadFinish?.Invoke(DownloadHandlerAssetBundle.GetContent(www));
+            www.Dispose();
             print("[" + bundleName + "] asset bundle loaded!");
         }
 

@@ -25,6 +25,7 @@ namespace Ralletro
 
         private void OnMouseUp()
         {
+            _pinInfo.SetActive(false);
             _pinDescView.OpenPinDescription(_data.pinTitle, _data.pinDescription, _data.pinIllust);
         }
 

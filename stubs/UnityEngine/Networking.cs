@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
 
@@ -34,6 +34,9 @@ namespace UnityEngine.Networking
 
         /// <summary>An error when the file the URL names is missing.</summary>
         public Result result => !isDone ? Result.InProgress : File.Exists(path) ? Result.Success : Result.ConnectionError;
+
+        /// <summary>The stand-in holds no native buffers, so there is nothing to release.</summary>
+        public void Dispose() { }
     }
 
     public static class UnityWebRequestAssetBundle
