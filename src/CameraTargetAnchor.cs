@@ -14,7 +14,7 @@ public class CameraTargetAnchor : Tooltip
     /// <summary>
     /// World point the camera moves to and orbits, not this object's own position.
     /// </summary>
-    public Vector3 GetTragetAnchorOffsetPosition()
+    public Vector3 GetTargetAnchorOffsetPosition()
     {
         return _targetAnchorOffset.position;
     }

@@ -92,8 +92,8 @@ public class OrbitalTargetCameraController:MonoBehaviour
 					
 					// Keeps the camera's offset from the old anchor's offset point and applies it
 					// to the new anchor's offset point.
-					Vector3 targetPosition = transform.position - _target.GetTragetAnchorOffsetPosition() +
-					                      newTarget.GetTragetAnchorOffsetPosition();
+					Vector3 targetPosition = transform.position - _target.GetTargetAnchorOffsetPosition() +
+					                      newTarget.GetTargetAnchorOffsetPosition();
 					
 					_target = newTarget;
 
@@ -180,7 +180,7 @@ public class OrbitalTargetCameraController:MonoBehaviour
 		_currentDistance = Mathf.Clamp(_currentDistance, _minDistance, _maxDistance);
 
 		// Places the camera behind the anchor along the view direction, raised by _targetHeight.
-		Vector3 posCam = _target.GetTragetAnchorOffsetPosition() - (rotation * Vector3.forward * _currentDistance + targetPosition);
+		Vector3 posCam = _target.GetTargetAnchorOffsetPosition() - (rotation * Vector3.forward * _currentDistance + targetPosition);
 
 		transform.rotation = rotation;
 		transform.position = posCam;

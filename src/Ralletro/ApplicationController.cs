@@ -55,7 +55,7 @@ namespace Ralletro
 
         public void Initialize(MainContext context)
         {
-            var s = context.SettingsService.GetSettings();
+            var settings = context.SettingsService.GetSettings();
             _soundService = context.SoundService;
             _sceneService = context.SceneService;
             _bundleService = context.AssetBundleService;
@@ -73,7 +73,7 @@ namespace Ralletro
             //----
 
             // This is for the target framerate of the application
-            var installationFramerate = s.applicationTargetFrameRate;
+            var installationFramerate = settings.applicationTargetFrameRate;
             Debug.Log("[ApplicationController] Targeting " + (installationFramerate > 0 ? "custom framerate: " + installationFramerate : "default framerate"));
             Application.targetFrameRate = installationFramerate > 0 ? installationFramerate : 60;
 

@@ -4,7 +4,7 @@ namespace Ralletro
 {
     public class LoadingController : MonoBehaviour
     {
-        private LoadingView _lview;
+        private LoadingView _loadingView;
 
         /// <summary>
         /// Pushes bundle download progress to the slider. On each status notification the title is
@@ -12,20 +12,20 @@ namespace Ralletro
         /// </summary>
         public void Initialize(MainContext context)
         {
-            _lview = context.LoadingView;
-            context.AssetBundleService.downloadProgress += (progress => { _lview.UpdateProgressSlider(progress); });
-            context.AssetBundleService.onUpdateLoadingStatus += (() => { _lview.SetTitle(context.AssetBundleService.LoadingLabel()); });
+            _loadingView = context.LoadingView;
+            context.AssetBundleService.downloadProgress += (progress => { _loadingView.UpdateProgressSlider(progress); });
+            context.AssetBundleService.onUpdateLoadingStatus += (() => { _loadingView.SetTitle(context.AssetBundleService.LoadingLabel()); });
         }
 
         public void OpenLoadingScreen(string title)
         {
-            _lview.SetTitle(title);
-            _lview.ShowView();
+            _loadingView.SetTitle(title);
+            _loadingView.ShowView();
         }
 
         public void CloseLoadingScreen()
         {
-            _lview.HideView();
+            _loadingView.HideView();
         }
     }
 }
