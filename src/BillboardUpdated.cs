@@ -9,7 +9,7 @@ public class BillboardUpdated : MonoBehaviour
     void Update()
     {
         // Points this object's forward axis from itself toward the camera.
-        Quaternion cameraTransformRotation = Quaternion.LookRotation(Camera.main.transform.position - transform.position);;
+        Quaternion cameraTransformRotation = Quaternion.LookRotation(Camera.main.transform.position - transform.position);
 
         // Each disabled axis has its Euler angle zeroed. Turning off X keeps the object upright
         // while it still turns to follow the camera.

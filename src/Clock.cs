@@ -37,7 +37,7 @@ public class Clock : MonoBehaviour
 
     private void SetClockTime(DateTime time)
     {
-        _seconds.localEulerAngles = time.Second * 360f / 60f * Vector3.up;
+        _seconds.localEulerAngles = time.Second * SEC_STEP * Vector3.up;
         _minutes.localEulerAngles = (time.Minute + time.Second / 60f) * 360f / 60f * Vector3.up;
         // Hour 13 gives 390°, the same as 30°, so 24-hour values need no modulo.
         _hours.localEulerAngles = (time.Hour + time.Minute / 60f) * 360f / 12f * Vector3.up;

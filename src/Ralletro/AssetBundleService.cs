@@ -57,7 +57,6 @@ namespace Ralletro
         public void RequestSceneAsset(int sceneIndex, string sceneName)
         {
             string bundleName = "board" + sceneIndex;
-            string boardBundlePath = BoardBundlePath(sceneIndex);
             
             // The scene is ready at once only when every required bundle and this chapter's bundle
             // are loaded. Otherwise it becomes the single pending request, replacing any earlier
