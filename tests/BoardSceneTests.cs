@@ -73,7 +73,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void M10_CompletingEveryCompletableTurnsHeaderAndChapterGreen()
+    public void CompletingEveryCompletableTurnsHeaderAndChapterGreen()
     {
         var context = StartMainScene();
         Host.Click(Get<CampaignTable>(context.CampaignsView, "_campaignTable").gameObject);
@@ -105,7 +105,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B1_ReleasedOverACameraTargetShowsItsDescription()
+    public void ReleasedOverACameraTargetShowsItsDescription()
     {
         var data = Data("Video");
         data.image = new Sprite();
@@ -151,7 +151,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B2_ClickOnAnotherAnchorMovesTheOrbitalCameraThere()
+    public void ClickOnAnotherAnchorMovesTheOrbitalCameraThere()
     {
         var (context, orbital, first, second) = Orbital();
         var view = context.TechnicalBoardView;
@@ -190,7 +190,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B3_CamerasOrbitZoomTurnAndWalk()
+    public void CamerasOrbitZoomTurnAndWalk()
     {
         var (_, orbital, anchor, _) = Orbital();
         var tps = Make<TPSCameraController>();
@@ -246,7 +246,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B4_ClickableTooltipOpensTheCarouselAtTheFirstImage()
+    public void ClickableTooltipOpensTheCarouselAtTheFirstImage()
     {
         var context = StartMainScene();
         var data = Images(3);
@@ -312,7 +312,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B5_VideoButtonOpensThePlayer()
+    public void VideoButtonOpensThePlayer()
     {
         var video = ScriptableObject.CreateInstance<VideoPlayerData>();
         (video.videoURL, video.description) = ("canon.mp4", "Le tir");
@@ -333,7 +333,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B6_InfoPinShowsItsLabelOnHoverAndItsDescriptionOnClick()
+    public void InfoPinShowsItsLabelOnHoverAndItsDescriptionOnClick()
     {
         var context = StartMainScene();
         var data = ScriptableObject.CreateInstance<BoardPinInfoData>();
@@ -360,7 +360,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B7_ClickableEventActsOnEveryClickAndCompletesOnce()
+    public void ClickableEventActsOnEveryClickAndCompletesOnce()
     {
         Host.Reset();
         var clickable = Make<ClickableObjectEvent>();
@@ -376,7 +376,7 @@ public class BoardSceneTests
     }
 
     [Fact]
-    public void B8_PopupFadesInHoldsFadesOutAndANewOneCutsIt()
+    public void PopupFadesInHoldsFadesOutAndANewOneCutsIt()
     {
         var context = StartMainScene();
         var board = Make<BoardSceneController>();

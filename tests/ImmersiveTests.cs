@@ -38,7 +38,7 @@ public class ImmersiveTests
     private static bool Arrow(ImmersiveEvent e) => Get<GameObject>(e.Tooltip, "_targetArrow").activeSelf;
 
     [Fact]
-    public void B9_EventsStartUnlockedInOrderAndEndOnTime()
+    public void EventsStartUnlockedInOrderAndEndOnTime()
     {
         var seq = Seq();
         var l = Ev<LaunchingEvent>(seq);
@@ -80,7 +80,7 @@ public class ImmersiveTests
     }
 
     [Fact]
-    public void B9_LockedEventIgnoresPlayerAndLastEndOnlyWarns()
+    public void LockedEventIgnoresPlayerAndLastEndOnlyWarns()
     {
         var seq = Seq();
         var a = Ev<ColorCeremony>(seq);
@@ -109,7 +109,7 @@ public class ImmersiveTests
     }
 
     [Fact]
-    public void B10_SpeechRunsWhileThePlayerStays()
+    public void SpeechRunsWhileThePlayerStays()
     {
         var seq = Seq();
         var d = Ev<TriggerZoneDiscours>(seq);
@@ -147,7 +147,7 @@ public class ImmersiveTests
     }
 
     [Fact]
-    public void B11_ButtonsAndAutoplayStepTheDollyPastWaypoint2()
+    public void ButtonsAndAutoplayStepTheDollyPastWaypoint2()
     {
         var ctx = StartMainScene();
         var n = Host.Build<NarrativeTrackController>("Track");
@@ -192,7 +192,7 @@ public class ImmersiveTests
     }
 
     [Fact]
-    public void B12_OneDeckShownWithTheCameraOverIt()
+    public void OneDeckShownWithTheCameraOverIt()
     {
         var ctx = StartMainScene();
         var s = Host.Build<ShipDeckLevel>("Decks");

@@ -32,7 +32,7 @@ public class LoadingTests
     }
 
     [Fact]
-    public void M5_ChapterButtonOpensTheBoardSceneOnceItsBundleIsThere()
+    public void ChapterButtonOpensTheBoardSceneOnceItsBundleIsThere()
     {
         var context = StartAtChapters();
         Host.Run(2);
@@ -64,7 +64,7 @@ public class LoadingTests
     }
 
     [Fact]
-    public void M8_BundlesLoadInOrderAndDriveTheLoadingScreenAndChapters()
+    public void BundlesLoadInOrderAndDriveTheLoadingScreenAndChapters()
     {
         var context = StartAtChapters();
         var loaded = Get<Dictionary<string, AssetBundle>>(context.AssetBundleService, "_bundleLoaded");
@@ -147,7 +147,7 @@ public class LoadingTests
     }
 
     [Fact]
-    public void M9_SettingsFileSetsTheFrameRateElseSixty()
+    public void SettingsFileSetsTheFrameRateElseSixty()
     {
         string path = Application.streamingAssetsPath + "/" + SettingsService.STREAMING_SETTINGS_PATH;
         string shipped = File.ReadAllText(path);

@@ -7,7 +7,7 @@ using static Helpers;
 public class MainSceneTests
 {
     [Fact]
-    public void M1_FirstFrameStartsEveryPartOfTheMainScene()
+    public void FirstFrameStartsEveryPartOfTheMainScene()
     {
         var context = StartMainScene();
         var header = context.HeaderView;

@@ -11,7 +11,7 @@ using Mode = Ralletro.ApplicationController.ApplicationMode;
 public class NavigationTests
 {
     [Fact]
-    public void M2_HeaderButtonsChainPanelsPlaySoundsToggleFullscreenAndQuit()
+    public void HeaderButtonsChainPanelsPlaySoundsToggleFullscreenAndQuit()
     {
         var c = StartMainScene();
         var h = c.HeaderView;
@@ -48,7 +48,7 @@ public class NavigationTests
     }
 
     [Fact]
-    public void M3_TableClickInInitSelectsTheBoatButNotOverUI()
+    public void TableClickInInitSelectsTheBoatButNotOverUI()
     {
         var c = StartMainScene();
         var eye = Get<GameObject>(c.CampaignsView, "_eyePin");
@@ -70,7 +70,7 @@ public class NavigationTests
     }
 
     [Fact]
-    public void M4_ListButtonOrMapPinShowsTheCampaignBoards()
+    public void ListButtonOrMapPinShowsTheCampaignBoards()
     {
         var c = StartMainScene();
         var pins = Get<Transform>(c.BoardsView, "_boardPinRoot");
@@ -99,7 +99,7 @@ public class NavigationTests
     }
 
     [Fact]
-    public void M6_BackFromEachModeKeepsTheRightNamesAndClosesTheViewers()
+    public void BackFromEachModeKeepsTheRightNamesAndClosesTheViewers()
     {
         var c = StartMainScene();
         var h = c.HeaderView;
@@ -150,7 +150,7 @@ public class NavigationTests
     }
 
     [Fact]
-    public void M7_IdleAutoSelectsOnceAndResetsAfterTenMinutes()
+    public void IdleAutoSelectsOnceAndResetsAfterTenMinutes()
     {
         var c = StartMainScene();
         var app = c.ApplicationController;

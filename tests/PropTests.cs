@@ -31,7 +31,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P1_FacingPropsTurnToTheCameraOrTarget()
+    public void FacingPropsTurnToTheCameraOrTarget()
     {
         Host.Reset();
         var cam = new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
@@ -58,7 +58,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P2_ClockHandsStartAtTheTimeAndTurnWithTheTimeScale()
+    public void ClockHandsStartAtTheTimeAndTurnWithTheTimeScale()
     {
         Host.Reset();
         var clock = Host.Build<Clock>("Clock");
@@ -78,7 +78,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P3_AmbientPropsAnimate()
+    public void AmbientPropsAnimate()
     {
         Host.Reset();
         var rotator = Host.Build<Rotator>("Rotator");
@@ -122,7 +122,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P4_OutlinesPulseAndFollowTheHover()
+    public void OutlinesPulseAndFollowTheHover()
     {
         var table = Get<CampaignTable>(StartMainScene().CampaignsView, "_campaignTable");
         var wave = Host.Build<OutlineWave>("Wave");
@@ -155,7 +155,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P4_HoverHoldsThePulseForTenSeconds()
+    public void HoverHoldsThePulseForTenSeconds()
     {
         var table = Get<CampaignTable>(StartMainScene().CampaignsView, "_campaignTable");
         var outlines = new[] { Get<Outline>(Activate(Host.Build<OutlineWave>("Wave")), "_outline"), Get<Outline>(table, "_outline") };
@@ -169,7 +169,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P5_ExternalLinkOpensItsUrl()
+    public void ExternalLinkOpensItsUrl()
     {
         Host.Reset();
         var (link, url) = (Activate(Host.Build<ExternalLink>("Link")), "https://example.org/ralletro");
@@ -199,7 +199,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P6_WalkerVisitsItsWaypointsInOrderWithTheirPoses()
+    public void WalkerVisitsItsWaypointsInOrderWithTheirPoses()
     {
         var (ai, points, animator) = Walker(false, new Vector2(1, 2));
         Host.Frame();
@@ -223,7 +223,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P6_RandomOrderNeverPicksTheCurrentWaypoint()
+    public void RandomOrderNeverPicksTheCurrentWaypoint()
     {
         var (ai, points, animator) = Walker(true, Vector2.zero);
         Host.Frame();
@@ -260,7 +260,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P7_WeatherStartsAtOnceThenFadesEveryTwentySeconds()
+    public void WeatherStartsAtOnceThenFadesEveryTwentySeconds()
     {
         var clear = Data(0.2f, new Material { name = "Clear" });
         var storm = Data(0.8f, new Material { name = "Storm" });
@@ -281,7 +281,7 @@ public class PropTests
     }
 
     [Fact]
-    public void P7_WeatherWithoutSkyboxKeepsTheCurrentOne()
+    public void WeatherWithoutSkyboxKeepsTheCurrentOne()
     {
         var sky = new Material { name = "SceneSky" };
         var (_, rain, _) = Weather(Data(0.2f, null), Data(0.6f, null));
