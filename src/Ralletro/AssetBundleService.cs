@@ -189,10 +189,5 @@ namespace Ralletro
                 _ => throw new NotImplementedException()
             };
         }
-
-        private string BoardBundlePath(int index)
-        {
-            return $"{Application.streamingAssetsPath}/board{index}{GetFileExtension()}";
-        }
     }
 }
